@@ -1,0 +1,14 @@
+using Acr.XamForms.BarCodeScanner;
+using Xamarin.Forms;
+
+namespace TelneRix
+{
+    public class BarCodeServiceBootstrap
+    {
+        public BarCodeServiceBootstrap()
+        {
+            var x = new BarCodeService();
+
+        }
+    }
+}

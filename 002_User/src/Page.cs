@@ -1,0 +1,17 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace TelneRix
+{
+	public delegate void HTTPResult(string data);
+
+	struct LayoutPair
+	{
+		public Object data;
+
+		public StackLayout layout;
+	}
+}
