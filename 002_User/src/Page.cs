@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

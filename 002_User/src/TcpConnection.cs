@@ -123,7 +123,10 @@ namespace TelneRix
                     return;
                 }
                 if (bytesRead == 0)
+                {
+                    isConnected = false; // the server closed the connection
                     return;
+                }
 
                 AppendAndDistilMessages(receiveData, bytesRead);
             }

@@ -6,14 +6,10 @@ using System.Security.Cryptography;
 using System.Threading;
 using Xamarin.Forms;
 using Acr.XamForms.Mobile;
-using Acr.XamForms.Mobile.Pickers;
 using Acr.UserDialogs;
-using Lotz.Xam.Messaging;
-using Acr.BarCodes;
 using Acr.XamForms.BarCodeScanner;
 using Acr.XamForms.Mobile.Media;
 using Sockets.Plugin;
-using Sockets.Plugin.Abstractions;
 
 namespace TelneRix {
 	public class App : Application {

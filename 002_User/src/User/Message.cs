@@ -109,7 +109,7 @@ namespace TelneRix
                 {
                     XAlign = TextAlignment.Start,
                     Text = Data,
-                    TextColor = App.GlobalForegroundColor,
+                    TextColor = colorForStatus,
                     FontSize = 12,
                     LineBreakMode = LineBreakMode.CharacterWrap,
                     MinimumWidthRequest = 100

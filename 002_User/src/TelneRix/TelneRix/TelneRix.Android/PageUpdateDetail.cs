@@ -1,13 +1,8 @@
 using System;
 
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;
-using Lotz.Xam;
-using Lotz.Xam.Messaging;
-using Lotz.Xam.Messaging.Abstractions;
 
-using FilterCore;
 
 namespace TelneRix
 {
