@@ -118,8 +118,27 @@ namespace AnoAno.Tests
             return Login(name, "secret");
         }
 
-        protected static void ShowsLabel(string text, string what) =>
-            Wait(() => Find<Label>(l => l.Text == text) != null, what);
+        protected static void ShowsLabel(string text) =>
+            Wait(() => Find<Label>(l => l.Text == text) != null, "a label " + text);
+
+        // A peer who is the app user's friend: its request, accepted on the Friends tab.
+        protected static Peer Befriend(string me)
+        {
+            var peer = Peer.Register(NewName());
+            peer.Send(40, me);
+            UserDialogs.Confirms.Enqueue(true);
+            Click(peer.Name);
+            peer.Expect(42, p => p.Contains(me));
+            ShowsLabel(peer.Name);
+            return peer;
+        }
+
+        protected static string PictureFile(byte[] bytes)
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+            File.WriteAllBytes(file, bytes);
+            return file;
+        }
     }
 
     // A second user: a small client of the protocol, beside the app.
@@ -154,7 +173,7 @@ namespace AnoAno.Tests
             foreach (var item in items) {
                 var bytes = item as byte[] ?? (item is string s ? Encoding.UTF8.GetBytes(s) : null);
                 body.WriteByte(bytes == null ? (byte)0x03 : item is string ? (byte)0x01 : (byte)0x0A);
-                body.Write(BitConverter.GetBytes(bytes?.Length ?? (int)item), 0, 4);
+                body.Write(BitConverter.GetBytes(bytes?.Length ?? Convert.ToInt32(item)), 0, 4);
                 if (bytes != null) body.Write(bytes, 0, bytes.Length);
             }
             body.Write(new byte[4], 0, 4);
@@ -189,22 +208,25 @@ namespace AnoAno.Tests
             return -1;
         }
 
-        // The first packet with this code that matches, waiting for it (bounded).
+        // Takes the first packet with this code that matches, waiting for it (bounded).
         public List<object> Expect(short code, Func<List<object>, bool> match = null)
         {
             List<object> found = null;
             var end = DateTime.UtcNow.AddSeconds(10);
             while (found == null && DateTime.UtcNow < end) {
-                lock (received) found = received.FirstOrDefault(p => (short)p[0] == code && (match == null || match(p)));
+                lock (received) {
+                    found = received.FirstOrDefault(p => (short)p[0] == code && (match == null || match(p)));
+                    received.Remove(found);
+                }
                 if (found == null) Thread.Sleep(20);
             }
             Assert.True(found != null, Name + " waited in vain for packet " + code);
             return found;
         }
 
-        public bool Got(short code, Func<List<object>, bool> match = null)
+        public List<object> Latest(short code)
         {
-            lock (received) return received.Any(p => (short)p[0] == code && (match == null || match(p)));
+            lock (received) return received.LastOrDefault(p => (short)p[0] == code);
         }
 
         public void Dispose() => tcp.Close();

@@ -94,8 +94,10 @@ namespace AnoAno.Server
 
         void Serve(TcpClient tcp)
         {
-            // The key goes alone, first; no byte of it may be 0xFF, the app's end-of-packet mark.
-            var key = RandomNumberGenerator.GetBytes(32).Select(b => b == 0xFF ? (byte)0x7F : b).ToArray();
+            // The key goes alone, first. The app cuts its stream at the first FF FF FF FF, so the key's bytes are
+            // kept within 1-127: then no ASCII byte, zero or 0xFF encrypts to 0xFF, nor does a packet's last byte,
+            // which is text or the high byte of a number.
+            var key = RandomNumberGenerator.GetBytes(32).Select(b => (byte)(1 + b % 127)).ToArray();
             var client = new Client { Tcp = tcp, Stream = tcp.GetStream(), Key = key, Address = ((IPEndPoint)tcp.Client.RemoteEndPoint).Address.ToString() };
             lock (gate) clients.Add(client);
             try {
