@@ -53,8 +53,13 @@ namespace AnoAno.Tests
             peer.Expect(46, p => ((byte[])p[3]).SequenceEqual(picture));
 
             Click("Conversations (1)");
-            Assert.NotNull(ButtonOn(peer.Name));
             Assert.NotNull(ButtonOn("Conversations"));
+            peer.Dispose();
+            ShowsLabel("Offline");
+            Click(peer.Name);
+            chat.Text = "still there?";
+            chat.SendCompleted();
+            Assert.NotEqual(App.GlobalForegroundColor, Find<Label>(l => l.Text == "still there?").TextColor);
         }
 
         [Fact]

@@ -36,7 +36,7 @@ namespace AnoAno.Tests
             using var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
-            var served = Task.Run(() => {
+            Task.Run(() => {
                 var context = listener.GetContext();
                 var body = new StreamReader(context.Request.InputStream).ReadToEnd();
                 var reply = new JObject { ["method"] = context.Request.HttpMethod, ["echo"] = body }.ToString();
@@ -56,7 +56,6 @@ namespace AnoAno.Tests
             Assert.Equal("POST", method);
             Assert.Equal("{\"user\":\"ana\"}", echo);
             Assert.Null(missing);
-            served.Wait();
         }
 
         [Fact]
