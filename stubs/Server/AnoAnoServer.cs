@@ -145,12 +145,10 @@ namespace AnoAno.Server
             var fields = new List<object>();
             while (cursor < end) {
                 byte type = data[cursor++];
-                if (type == 0x04) { fields.Add(null); continue; }
                 int value = BitConverter.ToInt32(data, cursor);
                 cursor += 4;
                 if (type == 0x01) fields.Add(Encoding.UTF8.GetString(data, cursor, value));
                 else if (type == 0x0A) fields.Add(data.Skip(cursor).Take(value).ToArray());
-                else if (type == 0x05) { fields.Add(BitConverter.ToSingle(data, cursor - 4)); continue; }
                 else { fields.Add(value); continue; }
                 cursor += value;
             }
