@@ -367,9 +367,8 @@ namespace AnoAno.Server
                         Send(client, (short)39, (short)0, (short)0, S(3) + " can not be banned from this Room.");
                     else {
                         var target = accounts[S(3)];
-                        if (N(2) == 1) room.Banned.Add(target.Name);
+                        if (N(2) == 1 || N(2) == 2) room.Banned.Add(target.Name);
                         if (N(2) == 2 && target.Online != null) room.BannedAddresses.Add(target.Online.Address);
-                        if (N(2) == 2) room.Banned.Add(target.Name);
                         room.Aliases.Remove(target.Name);
                         SendTo(target.Name, (short)37, (short)1, (short)room.Id, S(4));
                         SendTo(target.Name, (short)99, "Removed from " + room.Name, S(4));
