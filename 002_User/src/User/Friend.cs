@@ -130,11 +130,11 @@ namespace TelneRix
         void AddMessage(Message message)
         {
             int count;
+            var ui = message.GenerateUserInterface();
             lock (messages) {
                 messages.Add(message);
                 count = messages.Count;
             }
-            var ui = message.GenerateUserInterface();
             Device.BeginInvokeOnMainThread(() => {
                 if (chat != null)
                     chat.Children.Add(ui);

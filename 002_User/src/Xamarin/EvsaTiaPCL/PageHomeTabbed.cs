@@ -481,10 +481,11 @@ namespace TelneRix
 				packageOut.packString(((Friend)ActivePair.data).GetUsername());
 				packageOut.packString(file.Path);
 				packageOut.packBytes (result);
-				Connection.Emit(packageOut.getData());
+				byte[] data = packageOut.getData();
 
 				ushort iden = (ushort)packageOut.Timestamp ();
 				((Friend)ActivePair.data).ConversationPostPicture (iden, file);
+				Connection.Emit(data);
 
 			} else if (ActivePair.data is Room) {
 
@@ -563,10 +564,11 @@ namespace TelneRix
 				packageOut.packInt(43); // Post Friend Data
 				packageOut.packString(((Friend)ActivePair.data).GetUsername());
 				packageOut.packString(message);
-				Connection.Emit(packageOut.getData());
+				byte[] data = packageOut.getData();
 			
 				ushort iden = (ushort)packageOut.Timestamp ();
 				((Friend)ActivePair.data).ConversationPost (iden, message);
+				Connection.Emit(data);
 			}
 
 			if (ActivePair.data is Room) {
