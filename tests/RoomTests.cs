@@ -161,6 +161,11 @@ namespace AnoAno.Tests
             Click("Rooms");
             Click("Edit Room");
             Wait(() => App.navigation.CurrentPage is PageRoomEdit, "the edit page");
+            EntryOn("Room Name").Text = "";
+            Click("Update Room");
+            WaitAlert("Room Creation Failed");
+            Wait(() => ButtonOn("Update Room").IsEnabled && ButtonOn("Cancel").IsEnabled, "the edit page usable again");
+            Assert.Single(UserDialogs.Alerts);
             EntryOn("Room Name").Text = name + " renamed";
             Click("Update Room");
             peer.Expect(32, p => (string)p[2] == name + " renamed");

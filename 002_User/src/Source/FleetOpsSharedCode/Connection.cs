@@ -135,16 +135,8 @@ namespace TelneRix
             {
                 short success = (short)unpacker.unpackSingle();
                 String message = (String)unpacker.unpackSingle();
-                if (success == 1)
-                {
-                    Device.BeginInvokeOnMainThread(() => {
-						App.navigation.PopAsync();
-                    });
-                }
-                else
-                {
-					App.dialog.Service().AlertAsync(message, "Room Details Change Failed", "OK");
-                }
+                PageRoomEdit editPage = (PageRoomEdit)App.navigation.CurrentPage;
+                editPage.CreationResult(success, message);
             }
             else if (packetCode == 31)
             {
