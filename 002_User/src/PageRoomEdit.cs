@@ -83,15 +83,15 @@ namespace TelneRix
 				packer.packString(txtTags.Text); //Set the room tags.
 				packer.packString(txtPassword.Text); //Set the room password.
 
-				//Send the data bytes to the server to be handled seperately.
-				Connection.Emit(packer.getData());
-
 				//Disable the buttons so the user cannot press them again.
 				Device.BeginInvokeOnMainThread(() =>
 				{
 					btnCreate.IsEnabled = false;
 					btnCancel.IsEnabled = false;
 				});
+
+				//Send the data bytes to the server to be handled seperately.
+				Connection.Emit(packer.getData());
 			};
 
 			btnCancel = Utility.buttonCreate("Cancel");

@@ -78,13 +78,13 @@ namespace TelneRix
                 pack.packString(txtMessage.Text);
                 pack.packString(txtTags.Text);
                 pack.packString(txtPassword.Text);
-                Connection.Emit(pack.getData());
-
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     btnCreate.IsEnabled = false;
                     btnCancel.IsEnabled = false;
                 });
+
+                Connection.Emit(pack.getData());
             };
             btnCancel = Utility.buttonCreate("Cancel");
             btnCancel.Clicked += async (sender, e) =>
