@@ -55,6 +55,13 @@ namespace AnoAno.Tests
             Click("Create Room");
             WaitAlert("Room Creation Failed");
             Click("Cancel");
+            var early = "R" + NewName();
+            Click("Create a Room");
+            EntryOn("Room Name").Text = early;
+            Click("Create Room");
+            App.navigation.PopAsync(); // back before the answer, which then finds the home page on top
+            Click("Rooms");
+            Wait(() => ButtonOn(early) != null, "the room created after going back");
 
             var name = "R" + NewName();
             CreateRoom(name);
@@ -170,6 +177,13 @@ namespace AnoAno.Tests
             Click("Update Room");
             peer.Expect(32, p => (string)p[2] == name + " renamed");
             Wait(() => App.navigation.CurrentPage is PageHomeTabbed && ButtonOn(name + " renamed") != null, "the new name in My Rooms");
+
+            Click("Edit Room");
+            Wait(() => App.navigation.CurrentPage is PageRoomEdit, "the edit page again");
+            EntryOn("Room Name").Text = name + " again";
+            Click("Update Room");
+            App.navigation.PopAsync(); // back before the answer, which then finds the home page on top
+            Wait(() => ButtonOn(name + " again") != null, "the name changed after going back");
         }
     }
 }

@@ -54,15 +54,23 @@ namespace TelneRix
                 {
                     Connection.isRunning = true; // Exit other threads when the server is not running
                     App.Connected();
-                    while (Connection.isRunning) // Runs while the server is running
+                    try
                     {
-                        Connection.conn.Update();
-                        Task.Delay(ms).Wait();
-                        if (!Connection.conn.IsConnected())
+                        while (Connection.isRunning) // Runs while the server is running
                         {
-                            Connection.isRunning = false;
-                        }
-                    };
+                            Connection.conn.Update();
+                            Task.Delay(ms).Wait();
+                            if (!Connection.conn.IsConnected())
+                            {
+                                Connection.isRunning = false;
+                            }
+                        };
+                    }
+                    catch (Exception)
+                    {
+                        Connection.isRunning = false; // A packet that could not be handled ends the connection
+                        Connection.conn.Close();
+                    }
                     Device.BeginInvokeOnMainThread(() => { // Occurs if the server is disconnected regularly
 						App.navigation.PopToRootAsync();
 						var page = new PageNoConnection();
@@ -135,15 +143,15 @@ namespace TelneRix
             {
                 short success = (short)unpacker.unpackSingle();
                 String message = (String)unpacker.unpackSingle();
-                PageRoomEdit editPage = (PageRoomEdit)App.navigation.CurrentPage;
-                editPage.CreationResult(success, message);
+                if (App.navigation.CurrentPage is PageRoomEdit editPage) // The user may have left the page
+                    editPage.CreationResult(success, message);
             }
             else if (packetCode == 31)
             {
                 short status = (short)unpacker.unpackSingle();
                 String message = (String)unpacker.unpackSingle();
-                PageRoomCreate createPage = (PageRoomCreate)App.navigation.CurrentPage;
-                createPage.CreationResult(status, message);
+                if (App.navigation.CurrentPage is PageRoomCreate createPage) // The user may have left the page
+                    createPage.CreationResult(status, message);
             }
             else if (packetCode == 32)
             {
@@ -278,7 +286,8 @@ namespace TelneRix
                 {
                     Room room = rooms[roomID];
                     rooms.Remove(roomID);
-                    App.TabbedPage.RoomRemoved(room);
+                    if (App.TabbedPage != null)
+                        App.TabbedPage.RoomRemoved(room);
                 }
             }
             else if (packetCode == 38)
