@@ -111,9 +111,12 @@ namespace AnoAno.Tests
             Assert.False(connection.IsConnected());
 
             var (other, otherServer) = Connect(listener);
-            otherServer.Write(new byte[33]);
+            otherServer.Write(key, 0, 20);
             other.Update();
-            Assert.Throws<ArgumentOutOfRangeException>(() => other.MostRecentKey());
+            otherServer.Write(key.Skip(20).Concat(Alert(key, "After a split key")).ToArray());
+            other.Update();
+            Assert.Equal(key, other.MostRecentKey());
+            WaitAlert("After a split key");
             listener.Stop();
         }
     }

@@ -136,14 +136,19 @@ namespace TelneRix
         {
             if (!bReceivedFirstKey)
             {
-                if (bytesRead == 32)
-                {
-                    byte[] temp = new byte[32];
-                    BytesCopy(receiveData, 0, temp, 0, 32);
-                    recentKeys.Add(temp);
-                    bReceivedFirstKey = true;
-                }
-                return;
+                // The key may come in pieces, or joined to the first messages: its 32 bytes are gathered in the store
+                int keyBytes = Math.Min(32 - messageStoreIndex, bytesRead);
+                BytesCopy(receiveData, 0, messageStore, messageStoreIndex, keyBytes);
+                messageStoreIndex += keyBytes;
+                if (messageStoreIndex < 32)
+                    return;
+                byte[] temp = new byte[32];
+                BytesCopy(messageStore, 0, temp, 0, 32);
+                recentKeys.Add(temp);
+                bReceivedFirstKey = true;
+                messageStoreIndex = 0;
+                bytesRead -= keyBytes;
+                BytesCopy(receiveData, keyBytes, receiveData, 0, bytesRead); // what follows the key starts the messages
             }
 
             bool bShouldProcessMessageStore = true;
