@@ -56,6 +56,13 @@ namespace AnoAno.Tests
             Assert.Equal("POST", method);
             Assert.Equal("{\"user\":\"ana\"}", echo);
             Assert.Null(missing);
+
+            listener.Stop();
+            string failed = "not called";
+            done.Reset();
+            HTTPConnection.request("http://127.0.0.1:" + port + "/api.php", "POST", "{}", data => { failed = data; done.Set(); });
+            Assert.True(done.Wait(10000));
+            Assert.Null(failed);
         }
 
         [Fact]

@@ -41,17 +41,20 @@ namespace TelneRix
 		{
 
 			HttpWebResponse response = null;
+			System.IO.StreamReader sr;
+			string content;
 			try {
 				response = client.EndGetResponse (result) as HttpWebResponse;
+				if (response == null)
+				{ }
+				System.IO.Stream s = response.GetResponseStream ();
+				sr = new System.IO.StreamReader (s);
+				content = sr.ReadToEnd ();
 			} catch (Exception e) {
                 string err = e.StackTrace;
+                callback (null); // no answer: the caller is told with null
                 return;
 			}
-			if (response == null)
-            { }
-			System.IO.Stream s = response.GetResponseStream ();
-			System.IO.StreamReader sr = new System.IO.StreamReader (s);
-			string content = sr.ReadToEnd ();
 			sr.Dispose ();
 			response.Dispose ();
 
@@ -63,11 +66,16 @@ namespace TelneRix
 		{
 			HttpWebRequest webRequest = (HttpWebRequest)asynchronousResult.AsyncState;   
 
-			System.IO.Stream postStream = webRequest.EndGetRequestStream(asynchronousResult);  
+			try {
+				System.IO.Stream postStream = webRequest.EndGetRequestStream(asynchronousResult);  
 
-			byte[] byteArray = System.Text.Encoding.UTF8.GetBytes (postStr);
-			postStream.Write(byteArray,0,byteArray.Length);
-			postStream.Dispose();
+				byte[] byteArray = System.Text.Encoding.UTF8.GetBytes (postStr);
+				postStream.Write(byteArray,0,byteArray.Length);
+				postStream.Dispose();
+			} catch (Exception) {
+				callback (null); // the request could not be sent
+				return;
+			}
 
 			client.BeginGetResponse (FinishWebRequest, client);
 
