@@ -70,6 +70,9 @@ namespace TelneRix
         {
             lblMessage = new Label { XAlign = TextAlignment.Start, Text = EntryMessage, TextColor = App.GlobalLogoColorLight, FontSize = 12, FontAttributes = FontAttributes.Bold };
             panel = new StackLayout { VerticalOptions = LayoutOptions.StartAndExpand, BackgroundColor = App.GlobalBackgroundColor, Padding = new Thickness(5, 5, 5, 0), Children = { lblMessage } };
+            lock (messages)
+                foreach (Message message in messages)
+                    panel.Children.Add(message.GenerateUserInterface());
             return panel;
         }
 
