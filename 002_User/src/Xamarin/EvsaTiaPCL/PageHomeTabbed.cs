@@ -366,6 +366,9 @@ namespace TelneRix
 				};
 
 				var result = await App.dialog.Service().PromptAsync(form);
+				if ( !result.Ok ) {
+					return;
+				}
 				var searchMessage = result.Text;
 
 				var packageOut = new BinaryPacker();
@@ -472,7 +475,10 @@ namespace TelneRix
 			byte[] result;
 			Stream stream = file.GetStream();
 			result = new byte[stream.Length];
-			stream.Read(result, 0, Convert.ToInt32 (stream.Length));
+			int read = 0, count;
+			while (read < result.Length && (count = stream.Read(result, read, result.Length - read)) > 0)
+				read += count;
+			stream.Dispose();
 
 			if (ActivePair.data is Friend) {
 
