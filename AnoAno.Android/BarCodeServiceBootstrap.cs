@@ -7,7 +7,7 @@ namespace TelneRix
     {
         public BarCodeServiceBootstrap()
         {
-            var x = new BarCodeService();
+            new BarCodeService();
 
         }
     }

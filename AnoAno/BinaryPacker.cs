@@ -68,7 +68,7 @@ namespace TelneRix
 				byte[] temp = new byte[4];
 				TcpConnection.BytesCopy (buffer, cursor, temp, 0, 4);
 				cursor += 4;
-				retObject = (float)BitConverter.ToSingle(temp, 0);
+				retObject = BitConverter.ToSingle(temp, 0);
 			}
 			else if (bType == 0x0A) // bytes
 			{
@@ -91,27 +91,26 @@ namespace TelneRix
 		{
 			buffer[cursor] = 0x0A;
 			cursor++;
-			byte[] temporary = dataInput;
-			byte[] tempArray = BitConverter.GetBytes(temporary.Length);
-			buffer[cursor] = (byte)tempArray[0];
+			byte[] tempArray = BitConverter.GetBytes(dataInput.Length);
+			buffer[cursor] = tempArray[0];
 			cursor++;
-			buffer[cursor] = (byte)tempArray[1];
+			buffer[cursor] = tempArray[1];
 			cursor++;
-			buffer[cursor] = (byte)tempArray[2];
+			buffer[cursor] = tempArray[2];
 			cursor++;
-			buffer[cursor] = (byte)tempArray[3];
+			buffer[cursor] = tempArray[3];
 			cursor++;
 
-			if ((cursor + temporary.Length) > buffer.Length)
+			if ((cursor + dataInput.Length) > buffer.Length)
 			{
-				Array.Resize(ref buffer, cursor + temporary.Length + temporary.Length);
+				Array.Resize(ref buffer, cursor + dataInput.Length + dataInput.Length);
 			}			
 				
-			for (int i = 0; i < temporary.Length; i++)
+			for (int i = 0; i < dataInput.Length; i++)
 			{
-				buffer[cursor+i] = temporary[i];
+				buffer[cursor+i] = dataInput[i];
 			}
-			cursor += temporary.Length;
+			cursor += dataInput.Length;
 		}
 
 		public void packString(string str)
@@ -120,13 +119,13 @@ namespace TelneRix
 			cursor++;
 			byte[] temporary = Encoding.UTF8.GetBytes(str);
 			byte[] tempArray = BitConverter.GetBytes(temporary.Length);
-			buffer[cursor] = (byte)tempArray[0];
+			buffer[cursor] = tempArray[0];
 			cursor++;
-			buffer[cursor] = (byte)tempArray[1];
+			buffer[cursor] = tempArray[1];
 			cursor++;
-			buffer[cursor] = (byte)tempArray[2];
+			buffer[cursor] = tempArray[2];
 			cursor++;
-			buffer[cursor] = (byte)tempArray[3];
+			buffer[cursor] = tempArray[3];
 			cursor++;
 
 			if((cursor + temporary.Length) > buffer.Length)

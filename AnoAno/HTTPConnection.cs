@@ -45,13 +45,10 @@ namespace TelneRix
 			string content;
 			try {
 				response = client.EndGetResponse (result) as HttpWebResponse;
-				if (response == null)
-				{ }
 				System.IO.Stream s = response.GetResponseStream ();
 				sr = new System.IO.StreamReader (s);
 				content = sr.ReadToEnd ();
-			} catch (Exception e) {
-                string err = e.StackTrace;
+			} catch (Exception) {
                 callback (null); // no answer: the caller is told with null
                 return;
 			}

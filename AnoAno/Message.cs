@@ -70,7 +70,6 @@ namespace TelneRix
                 Aspect = Aspect.AspectFit,
                 BackgroundColor = App.GlobalBackgroundLighter
             };
-            Message target = this;
             this.ui = new StackLayout() {
                 VerticalOptions = LayoutOptions.Start,
                 HorizontalOptions = LayoutOptions.StartAndExpand,

@@ -436,8 +436,7 @@ namespace TelneRix
 
 		public Room GetActiveRoom(){
 			if (ActivePair.data is Room) {
-				var myRoom = (Room)ActivePair.data;
-				return myRoom;
+				return (Room)ActivePair.data;
 			}
 			return null;
 		}
@@ -642,7 +641,7 @@ namespace TelneRix
 
 				Device.BeginInvokeOnMainThread( () => {
 					ContentToolbar.IsVisible = ToolbarEnabled;
-					txtChat.IsVisible = ToolbarEnabled; ;
+					txtChat.IsVisible = ToolbarEnabled;
 					txtChat.IsEnabled = ToolbarEnabled;
 					txtChat.Text = string.Empty;
 					this.CurrentPage = Children[1];

@@ -23,8 +23,7 @@ namespace TelneRix
                     App.navigation.PopAsync();
                 });
             };
-            StackLayout bottomLayout;
-            StackLayout bottom = new StackLayout
+            StackLayout bottomLayout = new StackLayout
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 Padding = new Thickness(5, 25, 5, 5),
@@ -33,7 +32,6 @@ namespace TelneRix
                     btnReturn
                 }
             };
-            bottomLayout = bottom;
             if (App.TabbedPage.IsAdminOfCurrentChat())
             {
                 Button btnRemove = Utility.buttonCreate("Remove Image");

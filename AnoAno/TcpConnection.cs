@@ -49,14 +49,13 @@ namespace TelneRix
         static private byte[] xor(byte[] input, byte[] key)
         {
             byte[] output = new byte[input.Length];
-            byte[] k = key;
 
             int keyIndex = 0;
             for (int i = 0; i < input.Length; i++)
             {
-                output[i] = (byte)(input[i] ^ k[keyIndex]);
+                output[i] = (byte)(input[i] ^ key[keyIndex]);
                 keyIndex++;
-                if (keyIndex >= k.Length)
+                if (keyIndex >= key.Length)
                 {
                     keyIndex = 0;
                 }
@@ -85,7 +84,7 @@ namespace TelneRix
             {
                 await client.ConnectAsync(host, port);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
@@ -117,7 +116,7 @@ namespace TelneRix
                     client.Dispose();
                     return;
                 }
-                catch (Exception systemIO)
+                catch (Exception)
                 {
                     isConnected = false;
                     return;
@@ -195,9 +194,7 @@ namespace TelneRix
                                         BytesCopy(messageStore, i + 4, reducedMessageStore, 0, reducedMessageStoreIndex);
                                         messageStoreIndex -= (i + 4);
                                         messageStore = reducedMessageStore;
-                                        byte[] clone = new byte[encrypted.Length];
-                                        BytesCopy(encrypted, 0, clone, 0, encrypted.Length);
-                                        encrypted = decrypt(MostRecentKey(), clone);
+                                        encrypted = decrypt(MostRecentKey(), encrypted);
                                         Connection.Global.ConnectionReceivedData(encrypted, encrypted.Length);
                                         bShouldProcessMessageStore = true;
                                         break;
