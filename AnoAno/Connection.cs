@@ -144,7 +144,7 @@ namespace TelneRix
                 short success = (short)unpacker.unpackSingle();
                 String message = (String)unpacker.unpackSingle();
                 if (App.navigation.CurrentPage is PageRoomEdit editPage) // The user may have left the page
-                    editPage.CreationResult(success, message);
+                    editPage.UpdateResult(success, message);
             }
             else if (packetCode == 31)
             {
@@ -204,9 +204,9 @@ namespace TelneRix
                         short onlinecount = (short)unpacker.unpackSingle();
 
                         String alias = (String)unpacker.unpackSingle();
-                        short id = (short)unpacker.unpackSingle();
+                        short hasPassword = (short)unpacker.unpackSingle();
 
-                        homePage.RoomAdd(roomID, name, description, max, onlinecount, alias, id);
+                        homePage.RoomAdd(roomID, name, description, max, onlinecount, alias, hasPassword);
                     }
                 }
             }

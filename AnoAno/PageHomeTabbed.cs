@@ -790,16 +790,16 @@ namespace TelneRix
 			});
 		}
 
-		public void RequestAdd( String requeste ){
+		public void RequestAdd( String requester ){
 
 			Device.BeginInvokeOnMainThread( () => {
 				ContentRequests.IsVisible = true;
 			});
 
-			Button btnRequest = new Button{ Text = requeste, WidthRequest = 120, HeightRequest = 30, FontSize = 12, BorderColor = App.GlobalLogoColorLight, TextColor = App.GlobalForegroundColor, BackgroundColor = App.GlobalLogoColorLight };
+			Button btnRequest = new Button{ Text = requester, WidthRequest = 120, HeightRequest = 30, FontSize = 12, BorderColor = App.GlobalLogoColorLight, TextColor = App.GlobalForegroundColor, BackgroundColor = App.GlobalLogoColorLight };
 			btnRequest.Clicked += async (sender, e) => {
 
-				bool request = await App.dialog.Service().ConfirmAsync("Confirm the Request from " + requeste, "Confirm Request", "Accept", "Reject");
+				bool request = await App.dialog.Service().ConfirmAsync("Confirm the Request from " + requester, "Confirm Request", "Accept", "Reject");
 
 				var packageOut = new BinaryPacker();
 				packageOut.packInt(41); // Friend Accept
@@ -808,7 +808,7 @@ namespace TelneRix
 				} else {
 					packageOut.packInt( 0 ); // NO
 				}
-				packageOut.packString( requeste );
+				packageOut.packString( requester );
 				Connection.Emit(packageOut.getData());
 
 				Device.BeginInvokeOnMainThread( () => {

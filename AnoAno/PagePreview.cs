@@ -7,7 +7,7 @@ namespace TelneRix
         public PagePreview(Message msg)
         {
             this.BackgroundColor = App.GlobalBackgroundColor;
-            Image imageQR = new Image
+            Image image = new Image
             {
                 Source = msg.GetFile(),
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -64,7 +64,7 @@ namespace TelneRix
                     Padding=new Thickness(5,5,5,5),
                     BackgroundColor = App.GlobalBackgroundColor,
                     Children = {
-                        imageQR
+                        image
                     }
                 }
             });

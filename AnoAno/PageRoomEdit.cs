@@ -5,7 +5,7 @@ namespace TelneRix
 {
 	public class PageRoomEdit : ContentPage
 	{
-		Button btnCreate;
+		Button btnUpdate;
 		Button btnCancel;
 		Room room = null;
 
@@ -69,9 +69,9 @@ namespace TelneRix
 			if (txtTags.Text == null)
 				txtTags.Text = string.Empty;
 
-			//The btnCreate sends the updated room details to the server.
-			btnCreate = Utility.buttonCreate("Update Room");
-			btnCreate.Clicked += async (sender, e) =>
+			//The btnUpdate sends the updated room details to the server.
+			btnUpdate = Utility.buttonCreate("Update Room");
+			btnUpdate.Clicked += async (sender, e) =>
 			{
 				//Create a new BinaryPacker and set the ProcessCode to the Edit Room Settings Process Code.
 				BinaryPacker packer = new BinaryPacker();
@@ -86,7 +86,7 @@ namespace TelneRix
 				//Disable the buttons so the user cannot press them again.
 				Device.BeginInvokeOnMainThread(() =>
 				{
-					btnCreate.IsEnabled = false;
+					btnUpdate.IsEnabled = false;
 					btnCancel.IsEnabled = false;
 				});
 
@@ -149,7 +149,7 @@ namespace TelneRix
 										new Label { XAlign = TextAlignment.Start, Text = "Room Password: (Leave blank for no password) ", TextColor = App.GlobalLogoColorLight, FontSize = 12, },
 										txtPassword,
 
-										btnCreate,
+										btnUpdate,
 										btnCancel
 									}
 								},
@@ -163,7 +163,7 @@ namespace TelneRix
 			Content = layout;
 		}
 
-		public void CreationResult(short result, string message)
+		public void UpdateResult(short result, string message)
 		{
 			if (result == 1)
 			{
@@ -176,7 +176,7 @@ namespace TelneRix
 			{
 				Device.BeginInvokeOnMainThread(() =>
 				{
-					btnCreate.IsEnabled = true;
+					btnUpdate.IsEnabled = true;
 					btnCancel.IsEnabled = true;
 				});
 

@@ -11,9 +11,9 @@ namespace TelneRix
 {
     public class TcpConnection
     {
-        const int HEADER_SIZE = 1024*9;
+        const int BUFFER_SIZE = 1024*9;
         int messageStoreIndex;
-        byte[] messageStore = new byte[HEADER_SIZE];
+        byte[] messageStore = new byte[BUFFER_SIZE];
         List<byte[]> recentKeys = new List<byte[]>();
         TcpSocketClient client = new TcpSocketClient();
         bool isConnected = false;
@@ -102,12 +102,12 @@ namespace TelneRix
             if (isConnected)
             {
                 int bytesRead = 0;
-                byte[] receiveData = new byte[HEADER_SIZE];
+                byte[] receiveData = new byte[BUFFER_SIZE];
 
 
                 try
                 {
-                    bytesRead = client.ReadStream.Read(receiveData, 0, HEADER_SIZE);
+                    bytesRead = client.ReadStream.Read(receiveData, 0, BUFFER_SIZE);
                 }
                 catch (System.IndexOutOfRangeException)
                 {
@@ -152,7 +152,7 @@ namespace TelneRix
 
             bool bShouldProcessMessageStore = true;
 
-            byte[] tristate = new byte[4];
+            byte[] endMark = new byte[4];
 
             byte[] newMessageStore = new byte[messageStoreIndex + bytesRead];
             for (int i = 0; i < messageStoreIndex; i++)
@@ -174,17 +174,17 @@ namespace TelneRix
                 {
                     if (i < messageStore.Length - 3)
                     {
-                        tristate[0] = messageStore[i];
-                        if (tristate[0] == 0xFF)
+                        endMark[0] = messageStore[i];
+                        if (endMark[0] == 0xFF)
                         {
-                            tristate[1] = messageStore[i + 1];
-                            if (tristate[1] == 0xFF)
+                            endMark[1] = messageStore[i + 1];
+                            if (endMark[1] == 0xFF)
                             {
-                                tristate[2] = messageStore[i + 2];
-                                if (tristate[2] == 0xFF)
+                                endMark[2] = messageStore[i + 2];
+                                if (endMark[2] == 0xFF)
                                 {
-                                    tristate[3] = messageStore[i + 3];
-                                    if (tristate[3] == 0xFF)
+                                    endMark[3] = messageStore[i + 3];
+                                    if (endMark[3] == 0xFF)
                                     {
                                         byte[] encrypted = new byte[i];
                                         BytesCopy(messageStore, 0, encrypted, 0, i);

@@ -16,9 +16,9 @@ namespace TelneRix
         IBarCodeService barcodeService;
         IMediaPicker mediaService;
 
-        public DialogService(IUserDialogs model, ISettings setting, IBarCodeService barcode, IMediaPicker mediaService, string deviceType)
+        public DialogService(IUserDialogs dialogs, ISettings setting, IBarCodeService barcode, IMediaPicker mediaService, string deviceType)
         {
-            dialogService = model;
+            dialogService = dialogs;
             settingsService = setting;
             barcodeService = barcode;
             this.mediaService = mediaService;
